@@ -78,7 +78,8 @@ namespace Galvefen
 
 
         /// <summary>
-        /// Calling Open again does nothing. On the first call, DIO channel 0 is made all outputs
+        /// Calling Open again after it succeeded does nothing; if the driver fails to open, it
+        /// returns 0 and the next call tries again. On opening, DIO channel 0 is made all outputs
         /// and channel 1 all inputs, which matches TestDIO16 writing 0 and reading 1.
         /// </summary>
         public static int Open()
@@ -88,7 +89,11 @@ namespace Galvefen
             driver = new DeviceDriverAccess();
 
             // Initialize Dio
-            driver.Open("ADC1:");
+            if (driver.Open("ADC1:") == 0)
+            {
+                driver = null;
+                return 0;
+            }
             SetDioOutputEnable(0, 0xff);
             SetDioOutputEnable(1, 0x00);
             return 1;
@@ -267,9 +272,10 @@ namespace Galvefen
             {
                 switch (channel)
                 {
-                    // Channels B and C both read bit 1 through the default case; only A (bit 0)
-                    // and D (bit 3) have their own bits.
+                    // One bit per channel: A bit 0, B bit 1 through the default case, C bit 2
+                    // and D bit 3.
                     case ENUM_PWM_A_CHANNEL: retnVal = (val & 0x01); break;
+                    case ENUM_PWM_C_CHANNEL: retnVal = (val & 0x04) >> 2; break;
                     case ENUM_PWM_D_CHANNEL: retnVal = (val & 0x08) >> 3; break;
                     default: retnVal = (val & 0x02) >> 1; break;
                 }
@@ -295,6 +301,7 @@ namespace Galvefen
                 switch (channel)
                 {
                     case ENUM_PWM_A_CHANNEL: retnVal = (val & 0x01); break;
+                    case ENUM_PWM_C_CHANNEL: retnVal = (val & 0x04) >> 2; break;
                     case ENUM_PWM_D_CHANNEL: retnVal = (val & 0x08) >> 3; break;
                     default: retnVal = (val & 0x02) >> 1; break;
                 }
@@ -319,9 +326,10 @@ namespace Galvefen
             {
                 switch (channel)
                 {
-                    // Four-bit fields: A and C both fall to the default low nibble, B takes bits 4
-                    // to 7 and D bits 12 to 15.
+                    // Four-bit fields: A falls to the default low nibble, B takes bits 4 to 7, C
+                    // bits 8 to 11 and D bits 12 to 15.
                     case ENUM_PWM_B_CHANNEL: retnVal = (val & 0xf0) >> 4; break;
+                    case ENUM_PWM_C_CHANNEL: retnVal = (val & 0xf00) >> 8; break;
                     case ENUM_PWM_D_CHANNEL: retnVal = (val & 0xf000) >> 12; break;
                     default: retnVal = (val & 0x0f); break;
                 }
@@ -347,8 +355,9 @@ namespace Galvefen
                 switch (channel)
                 {
                     // This reads the same mode register as GetPwmMode, with inverse flags in bits
-                    // 16 and up; A and C share bit 16 through the default.
+                    // 16 and up; A takes bit 16 through the default.
                     case ENUM_PWM_B_CHANNEL: retnVal = (val & 0x00020000) >> 17; break;
+                    case ENUM_PWM_C_CHANNEL: retnVal = (val & 0x00040000) >> 18; break;
                     case ENUM_PWM_D_CHANNEL: retnVal = (val & 0x00080000) >> 19; break;
                     default: retnVal = (val & 0x00010000) >> 16; break;
                 }
@@ -373,9 +382,10 @@ namespace Galvefen
             {
                 switch (channel)
                 {
-                    // Two-bit divide fields in the mode register start at bit 24; A and C share
-                    // bits 24 to 25 through the default.
+                    // Two-bit divide fields in the mode register start at bit 24; A takes bits
+                    // 24 to 25 through the default.
                     case ENUM_PWM_B_CHANNEL: retnVal = (val & 0x0c000000) >> 26; break;
+                    case ENUM_PWM_C_CHANNEL: retnVal = (val & 0x30000000) >> 28; break;
                     case ENUM_PWM_D_CHANNEL: retnVal = (val & 0xc0000000) >> 30; break;
                     default: retnVal = (val & 0x03000000) >> 24; break;
                 }
@@ -402,6 +412,7 @@ namespace Galvefen
                 switch (channel)
                 {
                     case ENUM_PWM_B_CHANNEL: retnVal = (val & 0xf0) >> 4; break;
+                    case ENUM_PWM_C_CHANNEL: retnVal = (val & 0xf00) >> 8; break;
                     case ENUM_PWM_D_CHANNEL: retnVal = (val & 0xf000) >> 12; break;
                     default: retnVal = (val & 0x0f); break;
                 }
@@ -414,14 +425,14 @@ namespace Galvefen
         /// <summary>
         /// PWM Position
         /// </summary>
-        /// <param name="channel">Channel {0=A_CH0, 1=A_CH1,2=B_CH0,3=B_CH1,4=C_CH0,5=C_CH1,6=D_CH0,7=D_CH1}</param>
+        /// <param name="channel">Channel { 0~3=A, 4~7=B, 8~11=C, 12~15=D; odd indexes the high half}</param>
         /// <param name="retnVal">Position Value</param>
         /// <returns></returns>
         public static int GetPwmPstn(int channel, out UInt32 retnVal)
         {
             retnVal = 0;
             int pwmCmd = (int)EnumPwm.ENUM_PwmAPstn12;
-            // Each position register holds two 16-bit values. Indexes 0 to 7 pick a register in
+            // Each position register holds two 16-bit values. Indexes 0 to 15 pick a register in
             // pairs, and odd indexes take the high half; for example index 5 reads the high 16
             // bits of ENUM_PwmBPstn12.
             switch (channel)
@@ -432,6 +443,10 @@ namespace Galvefen
                 case 0x05: pwmCmd = (int)EnumPwm.ENUM_PwmBPstn12; break;
                 case 0x06:
                 case 0x07: pwmCmd = (int)EnumPwm.ENUM_PwmBPstn34; break;
+                case 0x08:
+                case 0x09: pwmCmd = (int)EnumPwm.ENUM_PwmCPstn12; break;
+                case 0x0a:
+                case 0x0b: pwmCmd = (int)EnumPwm.ENUM_PwmCPstn34; break;
                 case 0x0c:
                 case 0x0d: pwmCmd = (int)EnumPwm.ENUM_PwmDPstn12; break;
                 case 0x0e:
@@ -447,6 +462,8 @@ namespace Galvefen
                     case 3:
                     case 5:
                     case 7:
+                    case 9:
+                    case 0x0b:
                     case 0x0d:
                     case 0x0f:
                         retnVal = ((val & 0xffff0000) >> 16); break;
@@ -468,7 +485,7 @@ namespace Galvefen
         {
             retnVal = 0;
             int pwmCmd = (int)EnumPwm.ENUM_PwmOutRegA1;
-            // Indexes with no case here, 0 and 8 to 11 among them, read ENUM_PwmOutRegA1.
+            // Indexes with no case here, 0 among them, read ENUM_PwmOutRegA1.
             switch (channel)
             {
                 case 0x01: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegA2; break;
@@ -478,6 +495,10 @@ namespace Galvefen
                 case 0x05: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegB2; break;
                 case 0x06: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegB3; break;
                 case 0x07: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegB4; break;
+                case 0x08: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegC1; break;
+                case 0x09: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegC2; break;
+                case 0x0a: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegC3; break;
+                case 0x0b: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegC4; break;
                 case 0x0c: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegD1; break;
                 case 0x0d: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegD2; break;
                 case 0x0e: pwmCmd = (int)EnumPwm.ENUM_PwmOutRegD3; break;
@@ -544,7 +565,7 @@ namespace Galvefen
         /// <summary>
         /// PWM Port enable
         /// </summary>
-        /// <param name="channel">Channel {0=A_CH0, 1=A_CH1,2=B_CH0,3=B_CH1,4=C_CH0,5=C_CH1,6=D_CH0,7=D_CH1}</param>
+        /// <param name="channel">Channel { 0~3=A, 4~7=B, 8~11=C, 12~15=D; odd indexes the high half}</param>
         /// <param name="outVal">Port Value</param>
         /// <returns></returns>
         public static int SetPwmPstn(int channel, UInt32 outVal)
@@ -575,13 +596,13 @@ namespace Galvefen
                 return;
             if (bInitAo[channel])
                 return;
-            SetPwmMode(channel, 0x1);
-            SetPwmClockDivide(channel, 0);
-            SetPwmInverse(channel, 0);
-            SetPwmEnableTrig(channel, 1);
-            // The flag is set even if a write failed, so a channel that failed to set up is not
-            // retried.
-            bInitAo[channel] = true;
+            int ret = SetPwmMode(channel, 0x1);
+            ret &= SetPwmClockDivide(channel, 0);
+            ret &= SetPwmInverse(channel, 0);
+            ret &= SetPwmEnableTrig(channel, 1);
+            // The flag is set only if every write succeeded, so a channel that failed to set up is
+            // retried by the next SetAo.
+            bInitAo[channel] = (ret == 1);
         }
 
         /// <summary>
@@ -600,18 +621,19 @@ namespace Galvefen
             }
             // Each output uses two position slots that add up to 4095; for example outVal 812
             // writes 812 and 3283. Channel 0 uses slots 0 and 1, and channel 1 uses slots 4 and 5.
+            int ret = 1;
             if (channel == 0)
             {
-                SetPwmPstn(0, outVal);
-                SetPwmPstn(1, 4095 - outVal);
+                ret &= SetPwmPstn(0, outVal);
+                ret &= SetPwmPstn(1, 4095 - outVal);
             }
             else if (channel == 1)
             {
-                SetPwmPstn(4, outVal);
-                SetPwmPstn(5, 4095 - outVal);
+                ret &= SetPwmPstn(4, outVal);
+                ret &= SetPwmPstn(5, 4095 - outVal);
             }
-            // This always returns 1, whatever the driver writes return.
-            return 1;
+            // This returns 0 if either position write failed.
+            return ret;
 
         }
     }

@@ -23,8 +23,8 @@ namespace TestAIB
                                        0x40,
                                        0x80};
         /// <summary>
-        /// Number of passing timer ticks since the last manual run; zero means a manual run, so
-        /// messages leave out the timer count.
+        /// Number of passing timer ticks since the last manual DIO16 run; messages show it only
+        /// while the timer runs, so a manual run leaves out the timer count.
         /// </summary>
         int nTimerCount = 0;
         public Form1()
@@ -38,7 +38,7 @@ namespace TestAIB
                 SystemSounds.Exclamation.Play();
             // In a timer run the timestamp records when a failure ended the loop, because the
             // message stays on screen after the timer stops.
-            if (nTimerCount == 0)
+            if (!timer1.Enabled)
                 textBoxMsg.Text = "Error: " + string.Format(format, args);
             else
                 textBoxMsg.Text = "Error: " + string.Format(format, args) + " Timer=" + nTimerCount.ToString() + " " + DateTime.Now.ToString();           
@@ -47,7 +47,7 @@ namespace TestAIB
         {
             if (checkBoxSound.Checked)
                 SystemSounds.Hand.Play();
-            if (nTimerCount == 0)
+            if (!timer1.Enabled)
                 textBoxMsg.Text = "O.K: " + string.Format(format, args);
             else
                 textBoxMsg.Text = string.Format("Timer Count={0}", nTimerCount) + " O.K: " + string.Format(format, args);
@@ -113,7 +113,7 @@ namespace TestAIB
 
         private void buttonTestDIO16_Click(object sender, EventArgs e)
         {
-            // This resets the count so a manual run reports without the timer count and timestamp.
+            // This resets the count, so the next timed run counts from zero.
             nTimerCount = 0;
             TestDIO16();
         }
