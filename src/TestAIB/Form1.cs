@@ -24,7 +24,7 @@ namespace TestAIB
                                        0x80};
         /// <summary>
         /// Number of passing timer ticks since the last manual DIO16 run; messages show it only
-        /// while the timer runs, so a manual run leaves out the timer count.
+        /// while the timer runs, so a run made while it is off leaves out the timer count.
         /// </summary>
         int nTimerCount = 0;
         public Form1()
