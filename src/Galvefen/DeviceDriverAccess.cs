@@ -50,7 +50,7 @@ namespace Galvefen
         /// Turns a driver function number into its control code:
         /// CTL_CODE(FILE_DEVICE_UNKNOWN, function, METHOD_BUFFERED, FILE_ANY_ACCESS).
         /// </summary>
-        public int LAST_CODE(int function)
+        public int CTL_CODE(int function)
         {
             return (FILE_DEVICE_UNKNOWN << 16) | (FILE_ANY_ACCESS << 14) | (function << 2) | METHOD_BUFFERED;
         }

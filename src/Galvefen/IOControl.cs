@@ -118,9 +118,9 @@ namespace Galvefen
                 retnVal = 0;
                 return 0;
             }
-            // def_no is turned into the driver's control code by LAST_CODE, so the IOCTL_
+            // def_no is turned into the driver's control code by CTL_CODE, so the IOCTL_
             // constants are only indexes and not raw control codes.
-            int iOTcode = driver.LAST_CODE(def_no);
+            int iOTcode = driver.CTL_CODE(def_no);
             byte[] InBuffer = new byte[4];
             byte[] OutBuffer = new byte[4];
             int rSize = 0;
@@ -150,7 +150,7 @@ namespace Galvefen
             if (driver == null)
                 return 0;
 
-            int iOTcode = driver.LAST_CODE(def_no);
+            int iOTcode = driver.CTL_CODE(def_no);
             byte[] InBuffer = new byte[4];
             byte[] OutBuffer = new byte[4];
             int rSize = 0;
