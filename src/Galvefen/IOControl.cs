@@ -120,7 +120,7 @@ namespace Galvefen
             }
             // def_no is turned into the driver's control code by CTL_CODE, so the IOCTL_
             // constants are only indexes and not raw control codes.
-            int iOTcode = driver.CTL_CODE(def_no);
+            int ioctlCode = driver.CTL_CODE(def_no);
             byte[] InBuffer = new byte[4];
             byte[] OutBuffer = new byte[4];
             int rSize = 0;
@@ -130,7 +130,7 @@ namespace Galvefen
             InBuffer[2] = (byte)((channel >> 16) & 0xff);
             InBuffer[3] = (byte)((channel >> 24) & 0xff);
 
-            if (driver.DeviceIoControl(iOTcode, InBuffer, OutBuffer, ref rSize) == 1)
+            if (driver.DeviceIoControl(ioctlCode, InBuffer, OutBuffer, ref rSize) == 1)
             {
                 retnVal = (UInt32)((UInt32)OutBuffer[0] | ((UInt32)OutBuffer[1] << 8) | ((UInt32)OutBuffer[2] << 16) | ((UInt32)OutBuffer[3] << 24));
                 return 1;
@@ -150,7 +150,7 @@ namespace Galvefen
             if (driver == null)
                 return 0;
 
-            int iOTcode = driver.CTL_CODE(def_no);
+            int ioctlCode = driver.CTL_CODE(def_no);
             byte[] InBuffer = new byte[4];
             byte[] OutBuffer = new byte[4];
             int rSize = 0;
@@ -165,7 +165,7 @@ namespace Galvefen
             OutBuffer[2] = (byte)((writeVal >> 16) & 0xff);
             OutBuffer[3] = (byte)((writeVal >> 24) & 0xff);
 
-            if (driver.DeviceIoControl(iOTcode, InBuffer, OutBuffer, ref rSize) == 1)
+            if (driver.DeviceIoControl(ioctlCode, InBuffer, OutBuffer, ref rSize) == 1)
             {
                 return 1;
             }
