@@ -132,7 +132,7 @@ namespace Galvefen
 
             if (driver.DeviceIoControl(ioctlCode, InBuffer, OutBuffer, ref rSize) == 1)
             {
-                retnVal = (UInt32)((UInt32)OutBuffer[0] | ((UInt32)OutBuffer[1] << 8) | ((UInt32)OutBuffer[2] << 16) | ((UInt32)OutBuffer[3] << 24));
+                retnVal = (UInt32)OutBuffer[0] | ((UInt32)OutBuffer[1] << 8) | ((UInt32)OutBuffer[2] << 16) | ((UInt32)OutBuffer[3] << 24);
                 return 1;
             }
             else
